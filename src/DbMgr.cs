@@ -128,7 +128,7 @@ namespace QuickCount.Shared
         /// <summary>
         /// String fields become ? parameters, and a missing value is stored as "". Numeric fields
         /// are put inline as integers. Example: fieldsStrings {"item_no"}, fieldsNums {"item_id"}
-        /// gives "Insert into T (item_no,item_id) values (?,5)".
+        /// gives "Insert or Replace into T (item_no,item_id) values (?,5)".
         /// </summary>
         public bool InsertOrReplaceRecord(string sTable, List<string> fieldsStrings, List<string> fieldsNums, Dictionary<string, string> rec, bool bRethrow = false)
         {
@@ -168,11 +168,10 @@ namespace QuickCount.Shared
                     // SQL.
                     sb2.Append(XM2Helpers.GetInt32(rec, s).ToString());
                 }
-                string sqlcmd = "Insert into " + sTable + " (" + sb.ToString() + ") values (" + sb2.ToString() + ")";
+                string sqlcmd = "Insert or Replace into " + sTable + " (" + sb.ToString() + ") values (" + sb2.ToString() + ")";
                 lock (locker)
                 {
-                    // Success means exactly one row changed. With plain Insert, a duplicate key
-                    // throws and ends in false or a rethrow.
+                    // Success means exactly one row changed; a replaced row counts as one.
                     return (1 == m_sql.Execute(sqlcmd, args.ToArray()));
                 }
             }
