@@ -89,6 +89,7 @@ namespace QuickCount.Shared
             catch (Exception e)
             {
                 Valrirex.Library.Logging.Log((int)Valrirex.Library.LogLevel.Error, "DbMgr Exception on DbCreate: " + e.Message);
+                m_sql.Close();
                 m_sql = null;
                 return false;
             }
@@ -320,7 +321,9 @@ namespace QuickCount.Shared
             if (iLocation == -1)
                 return false;
 
-            // This calls m_sql without a null check, so after a failed setup it throws.
+            if (m_sql == null)
+                return false;
+
             List<i_locatn> locatns = m_sql.Query<i_locatn>("select locat_id, descrip from i_locatn where locat_id=?", iLocation);
             if ((locatns.Count > 0) && (iLocation == locatns[0].locat_id))
             {
