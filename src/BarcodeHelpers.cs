@@ -31,7 +31,7 @@ namespace QuickCount.Shared
                 }
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
             }
@@ -65,45 +65,45 @@ namespace QuickCount.Shared
 
                         // Parameters apply in the order they appear in the name, so
                         // "scan_dec_append9" decodes first and then appends.
-                        foreach (Match m2 in mcParams)
+                        foreach (Match mParam in mcParams)
                         {
-                            if (m2.Groups.Count >= 2)
+                            if (mParam.Groups.Count >= 2)
                             {
-                                string p1 = m2.Groups[1].Value;
-                                string p2 = "";
-                                if (m2.Groups.Count > 2)
+                                string sKeyword = mParam.Groups[1].Value;
+                                string sArg = "";
+                                if (mParam.Groups.Count > 2)
                                 {
-                                    p2 = m2.Groups[2].Value;
+                                    sArg = mParam.Groups[2].Value;
                                 }
 
                                 // These flags are only ever cleared here, so the caller must set
                                 // both before the call.
-                                if (p1 == "lkupI")
+                                if (sKeyword == "lkupI")
                                 {
                                     bMatrix = false;
                                 }
-                                else if (p1 == "lkupM")
+                                else if (sKeyword == "lkupM")
                                 {
                                     bInvent = false;
                                 }
-                                else if (p1  == "append")
+                                else if (sKeyword == "append")
                                 {
-                                    sLookupTmp = sLookupTmp + p2;
+                                    sLookupTmp = sLookupTmp + sArg;
                                 }
-                                else if (p1 == "prepend")
+                                else if (sKeyword == "prepend")
                                 {
-                                    sLookupTmp = p2 + sLookupTmp;
+                                    sLookupTmp = sArg + sLookupTmp;
                                 }
-                                else if (p1 == "dec")
+                                else if (sKeyword == "dec")
                                 {
                                     int i = 38;
-                                    if (p2 != "") { int.TryParse(p2, out i); }
+                                    if (sArg != "") { int.TryParse(sArg, out i); }
                                     sLookupTmp = Functions.DecryptNumber(sLookupTmp, i).ToString();
                                 }
-                                else if (p1 == "enc")
+                                else if (sKeyword == "enc")
                                 {                                    
                                     int i = 38;
-                                    if (p2 != "") { int.TryParse(p2, out i); }
+                                    if (sArg != "") { int.TryParse(sArg, out i); }
                                     ulong iCoId = 0U;
                                     ulong.TryParse(sLookupTmp, out iCoId);
                                     sLookupTmp = Functions.EncryptNumber(iCoId, (ulong)i).ToString();
@@ -121,7 +121,7 @@ namespace QuickCount.Shared
                     return true;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
             return false;

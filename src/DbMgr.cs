@@ -138,8 +138,8 @@ namespace QuickCount.Shared
 
             try
             {
-                StringBuilder sb = new StringBuilder();
-                StringBuilder sb2 = new StringBuilder();
+                StringBuilder sbFields = new StringBuilder();
+                StringBuilder sbValues = new StringBuilder();
                 List<object> args = new List<object>();
                 // first covers both lists, so the comma is placed correctly when fieldsStrings is
                 // empty.
@@ -148,28 +148,28 @@ namespace QuickCount.Shared
                 {
                     if (first == false)
                     {
-                        sb.Append(",");
-                        sb2.Append(",");
+                        sbFields.Append(",");
+                        sbValues.Append(",");
                     }
                     first = false;
-                    sb.Append(s);
-                    sb2.Append("?");
+                    sbFields.Append(s);
+                    sbValues.Append("?");
                     args.Add(XM2Helpers.GetString(rec, s) ?? "");
                 }
                 foreach (string s in fieldsNums)
                 {
                     if (first == false)
                     {
-                        sb.Append(",");
-                        sb2.Append(",");
+                        sbFields.Append(",");
+                        sbValues.Append(",");
                     }
                     first = false;
-                    sb.Append(s);
+                    sbFields.Append(s);
                     // GetInt32 output is written as a number, so only integer text reaches the
                     // SQL.
-                    sb2.Append(XM2Helpers.GetInt32(rec, s).ToString());
+                    sbValues.Append(XM2Helpers.GetInt32(rec, s).ToString());
                 }
-                string sqlcmd = "Insert or Replace into " + sTable + " (" + sb.ToString() + ") values (" + sb2.ToString() + ")";
+                string sqlcmd = "Insert or Replace into " + sTable + " (" + sbFields.ToString() + ") values (" + sbValues.ToString() + ")";
                 lock (locker)
                 {
                     // Success means exactly one row changed; a replaced row counts as one.
